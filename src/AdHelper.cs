@@ -87,11 +87,11 @@ public class AdHelper : MonoBehaviour
 		hintBtn_02.gameObject.SetActive(!LevelManager.instance.GetActiveLevel().IsLevelGoalComplete(1));
 		hintBtn_03.gameObject.SetActive(!LevelManager.instance.GetActiveLevel().IsLevelGoalComplete(2));
 		
-		if(LevelManager.instance.levelObjectiveSolutions[0].objective == LevelObjective.None)
+		if(LevelManager.instance.levelObjectiveSolutions[0].objective == LevelObjectiveType.None)
 			hintBtn_01.gameObject.SetActive(false);
-		if(LevelManager.instance.levelObjectiveSolutions[1].objective == LevelObjective.None)
+		if(LevelManager.instance.levelObjectiveSolutions[1].objective == LevelObjectiveType.None)
 			hintBtn_02.gameObject.SetActive(false);
-		if(LevelManager.instance.levelObjectiveSolutions[2].objective == LevelObjective.None)
+		if(LevelManager.instance.levelObjectiveSolutions[2].objective == LevelObjectiveType.None)
 			hintBtn_03.gameObject.SetActive(false);
 		
 		hintSelectScreen.SetActive(true);

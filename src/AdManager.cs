@@ -61,6 +61,10 @@ public enum AdRequestReason
 
 	ObtetraExitPopUpShopRefreshUpgrades,
 
+	ExtraCoins,
+
+	Solution,
+
 	None
 
 }

@@ -160,7 +160,7 @@ public class BaseUnit : MonoBehaviour {
 		if(!UnitHelper.IsDestinationBlocked(destination, startingPos) || IsPowerupActive(PowerupType.FenceJump))
 		{
 			destinationTestTileType = UnitHelper.IsDestinationTileValid(destination);
-			if(destinationTestTileType != TileType.TileNull)
+			if(destinationTestTileType != TileType.None)
 			{
 				// Move state changes only on success, so a refused move leaves the lerp fields
 				// untouched.

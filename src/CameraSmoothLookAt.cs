@@ -113,7 +113,7 @@ public class CameraSmoothLookAt : MonoBehaviour
 
 
 
-		foreach(Unit unit in UnitManager.instance.aiUnits)
+		foreach(GameObject unit in UnitManager.instance.aiUnits)
 		{
 			if (unit)
 			{

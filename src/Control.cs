@@ -242,6 +242,13 @@ public class Control : MonoBehaviour
         Invoke ("StartPlayingNextLevelDelayed", 0.25f);
     }
 
+    public void StartPlayingNextLevelDelayed()
+    {
+        // Runs behind the black screen; the level after the current one (the first after the last)
+        // loads and set-up follows as for a newly selected level.
+        StartPlayingNewlySelectedLevel(LevelManager.instance.GetLevelData((LevelManager.instance.GetIndexOfCurrentLevel() + 1) % LevelManager.instance.TotalLevels()));
+    }
+
     public void StartPlayingNewlySelectedLevel(LevelData newLevel)
     {
         gameObject.GetComponent<SceneFadeInOut>().FadeToBlack(0f);

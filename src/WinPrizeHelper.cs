@@ -271,8 +271,9 @@ public class WinPrizeHelper : MonoBehaviour {
     void AwardCharPrize()
     {
         unlockedChar = CharManager.instance.UnlockChar();
-        // If UnlockChar returns the Main character, nothing is shown for it and no buttons appear.
-        if (unlockedChar.character != Character.Main)
+        // If UnlockChar returns an empty character (nothing was left to unlock), nothing is shown
+        // for it and no buttons appear.
+        if (unlockedChar.character != CharType.None)
         {
             prizeNameTxt.text = unlockedChar.GetCharName();
             rarePug.SetActive(unlockedChar.IsPugRare());

@@ -1,0 +1,6 @@
+public enum CollectibleType
+{
+	None,
+	c001,
+	c002
+}

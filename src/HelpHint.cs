@@ -1,0 +1,25 @@
+public enum HelpHint
+{
+	None,
+	Hint_001,
+	Hint_002,
+	Hint_003,
+	Hint_004,
+	Hint_005,
+	Hint_006,
+	Hint_007,
+	Hint_008,
+	Hint_009,
+	Hint_010,
+	Hint_011,
+	Hint_012,
+	Hint_013,
+	Hint_014,
+	Hint_015,
+	Hint_016,
+	Hint_017,
+	Hint_018,
+	Hint_019,
+	Hint_020,
+	Hint_021
+}

@@ -1,0 +1,8 @@
+public enum UnitMoveDirection
+{
+	None,
+	Up,
+	Down,
+	Left,
+	Right
+}

@@ -1,0 +1,8 @@
+public enum UnitType
+{
+	Player,
+	AiChase,
+	AiGrab,
+	AiPatrol,
+	AiRotate
+}

@@ -1,0 +1,34 @@
+// Stand-in for the Colorful image-effects package's vintage filter: the filter choice and amount
+// are kept as plain component data; nothing is drawn. Written from the game's calls.
+using UnityEngine;
+
+namespace Colorful
+{
+	public class Vintage : MonoBehaviour
+	{
+		public enum InstragramFilter
+		{
+			Normal,
+			_1977,
+			Amaro,
+			Brannan,
+			Hefe,
+			Hudson,
+			Inkwell,
+			Lomo,
+			Nashville,
+			Toaster,
+			Valencia,
+			Walden,
+			Willow,
+			Vintage1,
+			Vintage2,
+		}
+	}
+
+	public class VintageFast : MonoBehaviour
+	{
+		public Vintage.InstragramFilter Filter = Vintage.InstragramFilter.Normal;
+		public float Amount = 1f;
+	}
+}
