@@ -117,7 +117,15 @@ public class GameHost
 		{
 			return buttonName + " can't be pressed now";
 		}
-		button.onClick.Invoke();
+		try
+		{
+			button.onClick.Invoke();
+		}
+		catch (Exception exception)
+		{
+			// As the engine does, a failing click handler is logged and the game goes on.
+			Debug.LogException(exception);
+		}
 		return null;
 	}
 
@@ -126,6 +134,14 @@ public class GameHost
 		int row, col;
 		LevelBuilder.GridCell(level, position, out row, out col);
 		return row + "," + col;
+	}
+
+	/// <summary>
+	/// The "row,col" of the active level's grid where the object stands.
+	/// </summary>
+	public string CellOf(GameObject thing)
+	{
+		return CellOf(ActiveLevelText(), thing.transform.position);
 	}
 
 	LevelBuilder.LevelText ActiveLevelText()
@@ -137,7 +153,7 @@ public class GameHost
 	{
 		PlayerUnit pug = UnitManager.instance.GetPlayerUnitLogic();
 		return string.Format("state {0} | level {1} | pug {2} | moves {3} | points {4} | screens {5}",
-			Control.instance.gameState, LevelManager.instance.GetActiveLevelName(), CellOf(ActiveLevelText(), pug.transform.position),
+			Control.instance.gameState, LevelManager.instance.GetActiveLevelName(), CellOf(pug.gameObject),
 			LevelManager.instance.movesTakenOnCurrentLevelPlay, PickupManager.instance.GetTotalPoints(), string.Join(",", ActiveScreens()));
 	}
 

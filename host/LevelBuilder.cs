@@ -36,7 +36,7 @@ public static class LevelBuilder
 				level = new LevelText { name = line.Substring(6).Trim() };
 				levels.Add(level);
 			}
-			else if (level != null && line.Length > 0 && !line.StartsWith("#"))
+			else if (level != null && line.Length > 0 && !line.StartsWith("# "))
 			{
 				if (char.IsLetter(line[0]) && line.Contains(" "))
 				{

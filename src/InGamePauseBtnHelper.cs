@@ -11,6 +11,7 @@ public class InGamePauseBtnHelper : MonoBehaviour
 	{
 		ActiveMenuManager.instance.OnActiveMenuElementChangeEvent += IniScreenChanged;
 		Control.instance.OnLevelStartedEvent += OnLevelStarted;
+		Control.instance.OnPlayerMoveCompleteEvent += OnPlayerMadeMove;
 		hasPlayerMadeMove = false;
 		pauseBtnGroup.gameObject.SetActive(false);
 		IniScreenChanged();

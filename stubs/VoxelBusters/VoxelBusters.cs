@@ -18,7 +18,7 @@ namespace VoxelBusters.NativePlugins
 
 	public class GameServices
 	{
-		/// <summary>Every report accepted while signed in, in order.</summary>
+		/// <summary>Every report the game sent, in order; one sent while signed out is refused.</summary>
 		public static List<(string GlobalID, double Progress)> ReportedProgress = new List<(string, double)>();
 		/// <summary>How many times the achievements screen was asked for.</summary>
 		public static int AchievementsUIShown;
@@ -47,15 +47,9 @@ namespace VoxelBusters.NativePlugins
 
 		public void ReportProgressWithGlobalID(string globalID, double progress, System.Action<bool, string> onCompletion)
 		{
-			if (!localUser.IsAuthenticated)
-			{
-				if (onCompletion != null)
-					onCompletion(false, "not signed in");
-				return;
-			}
 			ReportedProgress.Add((globalID, progress));
 			if (onCompletion != null)
-				onCompletion(true, null);
+				onCompletion(localUser.IsAuthenticated, localUser.IsAuthenticated ? null : "not signed in");
 		}
 
 		public void ShowAchievementsUI(System.Action<string> onCompletion)
