@@ -27,6 +27,18 @@ public static partial class Scenes
 		return panel;
 	}
 
+	/// <summary>
+	/// The replay, level select and character select buttons of the pause, busted and results
+	/// screens.
+	/// </summary>
+	static void ReplayAndMenuButtons(GameObject panel, string prefix)
+	{
+		ReplayLevelHelper replay = panel.AddComponent<ReplayLevelHelper>();
+		Build.Btn(panel.transform, prefix + "ReplayButton", replay.OnReplayLevel, Send("GoToStartPlayingGame"));
+		Build.Btn(panel.transform, prefix + "LevelSelectButton", Send("GoToLevelSelect"));
+		Build.Btn(panel.transform, prefix + "CharSelectButton", Send("GoToCharSelect"));
+	}
+
 	static void PointsCounter(Transform parent, params UiMenuElements[] okToShowOn)
 	{
 		UiPointsCounter counter = Build.Add<UiPointsCounter>("PointsCounter", parent);
@@ -218,11 +230,8 @@ public static partial class Scenes
 		GameObject panel = Panel("PausePanel", UiMenuElements.MenuPause, true);
 		Transform t = panel.transform;
 		panel.AddComponent<Pause>();
-		ReplayLevelHelper replay = panel.AddComponent<ReplayLevelHelper>();
 		Build.Btn(t, "ResumeButton", Send("GoToStartPlayingGame"));
-		Build.Btn(t, "PauseReplayButton", replay.OnReplayLevel, Send("GoToStartPlayingGame"));
-		Build.Btn(t, "PauseLevelSelectButton", Send("GoToLevelSelect"));
-		Build.Btn(t, "PauseCharSelectButton", Send("GoToCharSelect"));
+		ReplayAndMenuButtons(panel, "Pause");
 		return panel;
 	}
 
@@ -231,10 +240,7 @@ public static partial class Scenes
 		GameObject panel = Panel("BustedPanel", UiMenuElements.MenuBusted, true);
 		Transform t = panel.transform;
 		Build.Label(t, "BustedTitle", "Busted!");
-		ReplayLevelHelper replay = panel.AddComponent<ReplayLevelHelper>();
-		Build.Btn(t, "BustedReplayButton", replay.OnReplayLevel, Send("GoToStartPlayingGame"));
-		Build.Btn(t, "BustedLevelSelectButton", Send("GoToLevelSelect"));
-		Build.Btn(t, "BustedCharSelectButton", Send("GoToCharSelect"));
+		ReplayAndMenuButtons(panel, "Busted");
 		return panel;
 	}
 
@@ -363,11 +369,8 @@ public static partial class Scenes
 		Build.Fill(results);
 
 		LevelCompleteHelper complete = panel.AddComponent<LevelCompleteHelper>();
-		ReplayLevelHelper replay = panel.AddComponent<ReplayLevelHelper>();
 		Build.Btn(t, "NextLevelButton", complete.OnNextLevelPressed, Send("GoToStartPlayingGame"));
-		Build.Btn(t, "ResultsReplayButton", replay.OnReplayLevel, Send("GoToStartPlayingGame"));
-		Build.Btn(t, "ResultsLevelSelectButton", Send("GoToLevelSelect"));
-		Build.Btn(t, "ResultsCharSelectButton", Send("GoToCharSelect"));
+		ReplayAndMenuButtons(panel, "Results");
 		return panel;
 	}
 

@@ -200,8 +200,9 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void Digging_ADoubleTapDigsTheSandpitForGood_AndMayGiveACollectible()
+	public void Digging_ADoubleTapDigsTheSandpitForGood_MayGiveACollectible_AndCountsTowardAnAchievement()
 	{
+		SaveBeforeBoot(SaveId.GameData, "digCount", 24);
 		Boot(1);
 		StartLevel(3);
 		Play("right", "up", "tap 1");
@@ -210,7 +211,8 @@ public class JobTests : GameTest
 		Play("tap 2");
 		Assert.True(Shown("CollectiblePanel"));
 		Assert.True(GameObject.Find("Sandpit_2_1").GetComponent<SandpitTile>().HasBeenDug());
-		Assert.Equal(1, ES2.Load<int>(DataStore.GetBaseIdentifier(SaveId.GameData) + "digCount"));
+		Assert.Equal(25, ES2.Load<int>(DataStore.GetBaseIdentifier(SaveId.GameData) + "digCount"));
+		Assert.Contains(("Dig25Sandpits", 1.0), GameServices.ReportedProgress);
 		Assert.Equal(1, PrizeManager.instance.TotalCollectiblesAwarded(CollectibleType.c002));
 		Assert.Equal(PrizeManager.instance.GetCollectibleName(CollectibleType.c002), TextOf("CollectibleName"));
 		Assert.Equal("1 / 2", TextOf("CollectibleCount"));
@@ -337,6 +339,8 @@ public class JobTests : GameTest
 		Play("click ResumeButton", "up");
 		Assert.Equal(GameState.Playing, Control.instance.gameState);
 		Assert.False(Shown("PausePanel"));
+		// The button is there until the first move.
+		Assert.False(Shown("PauseButton"));
 
 		Play("focus false");
 		Assert.True(Shown("PausePanel"));
@@ -380,6 +384,8 @@ public class JobTests : GameTest
 		Assert.False(camera.forceFarCameraOffset);
 		Vector3 offset = camera.transform.position - camera.target.position;
 		Assert.True(Vector3.Distance(offset, camera.targetPositionOffset) < 1f);
+		// Only the pug is of interest here, so the camera looks at it.
+		Assert.True(Vector3.Distance(camera.averageObjectOfInterestLocation, camera.target.position) < 0.01f);
 
 		Transform goal = LevelManager.instance.GetCurrrentLevelGoal();
 		Assert.Equal(2, goal.GetComponent<GoalTilePugPlacer>().pugs.Count);
@@ -388,5 +394,11 @@ public class JobTests : GameTest
 		Assert.NotEqual(height, goal.GetComponent<GoalTilePugPlacer>().pugs[0].transform.position.y);
 		Play("wait 5");
 		Assert.Equal("Idle", UnitManager.instance.GetPlayerUnitLogic().animator.CurrentState);
+
+		// A cop near the pug draws the camera's look toward it.
+		Boot();
+		StartLevel(9);
+		Play("up");
+		Assert.True(CameraSmoothLookAt.instance.averageObjectOfInterestLocation.z < UnitManager.instance.GetPlayerUnit().transform.position.z - 0.1f);
 	}
 }

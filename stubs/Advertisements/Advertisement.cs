@@ -58,16 +58,6 @@ namespace UnityEngine.Advertisements
 			return initialized;
 		}
 
-		public static void Show()
-		{
-			Show(null, null);
-		}
-
-		public static void Show(string placementId)
-		{
-			Show(placementId, null);
-		}
-
 		/// <summary>
 		/// The result goes to options.resultCallback on a later frame: Finished once initialized,
 		/// Failed before.

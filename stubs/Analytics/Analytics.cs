@@ -7,8 +7,6 @@ namespace UnityEngine.Analytics
 	public enum AnalyticsResult
 	{
 		Ok,
-		NotInitialized,
-		AnalyticsDisabled,
 		InvalidData,
 	}
 

@@ -10,18 +10,7 @@ namespace Colorful
 		{
 			Normal,
 			_1977,
-			Amaro,
-			Brannan,
-			Hefe,
-			Hudson,
-			Inkwell,
-			Lomo,
-			Nashville,
-			Toaster,
-			Valencia,
-			Walden,
 			Willow,
-			Vintage1,
 			Vintage2,
 		}
 	}

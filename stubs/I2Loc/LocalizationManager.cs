@@ -65,12 +65,6 @@ namespace I2.Loc
 			}
 		}
 
-		public static List<string> GetAllLanguages()
-		{
-			EnsureLoaded();
-			return new List<string>(languages);
-		}
-
 		public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true)
 		{
 			if (Initialize)

@@ -11,7 +11,6 @@ namespace Lean
 		public Vector2 ScaledDeltaScreenPosition;
 		public Vector2 SwipeDelta;
 		public int TapCount;
-		public Vector2 ScreenPosition;
 	}
 
 	public static class LeanTouch
@@ -36,7 +35,6 @@ namespace Lean
 		public static void RaiseFingerTap(LeanFinger f) { Raise(OnFingerTap, f); }
 		public static void RaiseFingerDrag(LeanFinger f) { Raise(OnFingerDrag, f); }
 		public static void RaiseFingerUp(LeanFinger f) { Raise(OnFingerUp, f); }
-		public static void RaiseFingerSwipe(LeanFinger f) { Raise(OnFingerSwipe, f); }
 
 		static void Raise(System.Action<LeanFinger> handlers, LeanFinger f)
 		{

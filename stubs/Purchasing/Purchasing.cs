@@ -11,38 +11,28 @@ namespace UnityEngine.Purchasing
 	{
 		Default,
 		StandardUser,
-		DeveloperUser,
 	}
 
 	public enum AndroidStore
 	{
 		GooglePlay,
-		AmazonAppStore,
 		NotSpecified,
 	}
 
 	public enum ProductType
 	{
-		Consumable,
 		NonConsumable,
-		Subscription,
 	}
 
 	public enum PurchaseProcessingResult
 	{
 		Complete,
-		Pending,
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
 		PaymentDeclined,
-		DuplicateTransaction,
 		Unknown,
 	}
 
@@ -54,8 +44,6 @@ namespace UnityEngine.Purchasing
 	}
 
 	public class MacAppStore { public const string Name = "MacAppStore"; }
-	public class AppleAppStore { public const string Name = "AppleAppStore"; }
-	public class GooglePlay { public const string Name = "GooglePlay"; }
 
 	public class StandardPurchasingModule
 	{
@@ -377,9 +365,6 @@ namespace UnityEngine.Purchasing.Security
 
 	public enum GooglePurchaseState
 	{
-		Purchased,
-		Cancelled,
-		Refunded,
 	}
 
 	public class GooglePlayReceipt : IPurchaseReceipt
@@ -389,16 +374,6 @@ namespace UnityEngine.Purchasing.Security
 		public System.DateTime purchaseDate { get; private set; }
 		public GooglePurchaseState purchaseState { get; private set; }
 		public string purchaseToken { get; private set; }
-
-		public GooglePlayReceipt(string productID, string transactionID, System.DateTime purchaseDate,
-			GooglePurchaseState purchaseState, string purchaseToken)
-		{
-			this.productID = productID;
-			this.transactionID = transactionID;
-			this.purchaseDate = purchaseDate;
-			this.purchaseState = purchaseState;
-			this.purchaseToken = purchaseToken;
-		}
 	}
 
 	public class AppleInAppPurchaseReceipt : IPurchaseReceipt
@@ -409,25 +384,10 @@ namespace UnityEngine.Purchasing.Security
 		public string originalTransactionIdentifier { get; private set; }
 		public System.DateTime cancellationDate { get; private set; }
 		public int quantity { get; private set; }
-
-		public AppleInAppPurchaseReceipt(string productID, string transactionID, System.DateTime purchaseDate,
-			string originalTransactionIdentifier, System.DateTime cancellationDate, int quantity)
-		{
-			this.productID = productID;
-			this.transactionID = transactionID;
-			this.purchaseDate = purchaseDate;
-			this.originalTransactionIdentifier = originalTransactionIdentifier;
-			this.cancellationDate = cancellationDate;
-			this.quantity = quantity;
-		}
 	}
 
 	public class IAPSecurityException : System.Exception
 	{
-		public IAPSecurityException()
-		{
-		}
-
 		public IAPSecurityException(string message) : base(message)
 		{
 		}

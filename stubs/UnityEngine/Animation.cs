@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's animation (Animator, AnimatorStateInfo, AnimationClip): a plain replacement
 // written from what the game's scripts call, so the game's logic can run without the engine. An Animator here
 // is a set of named states; the playing state's clip time advances each frame and its clip events reach the
-// Animator's GameObject through SendMessage. AddState, AddTrigger, CurrentState and LastTrigger are the
-// stand-in's own API for building scenes and checking results.
+// Animator's GameObject through SendMessage. AddState, AddTrigger and CurrentState are the stand-in's own
+// API for building scenes and checking results.
 using System;
 using System.Collections.Generic;
 
@@ -39,20 +39,11 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private readonly string stateName;
-        private readonly float stateTime;
-        private readonly float stateLength;
 
-        internal AnimatorStateInfo(string stateName, float stateTime, float stateLength)
+        internal AnimatorStateInfo(string stateName)
         {
             this.stateName = stateName;
-            this.stateTime = stateTime;
-            this.stateLength = stateLength;
         }
-
-        public float length => stateLength;
-
-        /// <summary>Time in the state divided by its length (1 and above once the clip has ended).</summary>
-        public float normalizedTime => stateLength > 0f ? stateTime / stateLength : 0f;
 
         public bool IsName(string name) =>
             stateName != null && (name == stateName || name == "Base Layer." + stateName);
@@ -74,7 +65,6 @@ namespace UnityEngine
 
         private List<State> states = new List<State>();
         private List<TriggerLink> triggerLinks = new List<TriggerLink>();
-        private Dictionary<string, float> parameters = new Dictionary<string, float>();
         private string startState;
         private float playbackSpeed = 1f;
 
@@ -82,7 +72,6 @@ namespace UnityEngine
         [NonSerialized] private float stateTime;
         [NonSerialized] private bool enteredState = true;
         [NonSerialized] private int playCount;
-        [NonSerialized] private string lastTrigger;
 
         public float speed
         {
@@ -103,9 +92,6 @@ namespace UnityEngine
                 Enter(value, 0f);
             }
         }
-
-        /// <summary>Stand-in: the last trigger set, mapped or not.</summary>
-        public string LastTrigger => lastTrigger;
 
         /// <summary>Stand-in: declares a state and the clip it plays.</summary>
         public void AddState(string stateName, AnimationClip clip = null)
@@ -137,7 +123,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
             TriggerLink link = triggerLinks.Find(l => l.trigger == name);
             if (link != null)
             {
@@ -145,22 +130,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Triggers are acted on at once here, so there is nothing left to clear.</summary>
-        public void ResetTrigger(string name)
-        {
-        }
-
-        public void SetBool(string name, bool value) => parameters[name] = value ? 1f : 0f;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public bool GetBool(string name) => GetFloat(name) != 0f;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out float value) ? value : 0f;
-        public int GetInteger(string name) => (int)GetFloat(name);
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            string state = CurrentState;
-            return new AnimatorStateInfo(state, stateTime, LengthOf(state));
+            return new AnimatorStateInfo(CurrentState);
         }
 
         /// <summary>Moves every playing animator on; called by the frame loop after Update.</summary>

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's components (Component, Behaviour, MonoBehaviour, Transform, coroutine
 // handles): a plain replacement written from what the game's scripts call, so the game's logic can run
 // without the engine.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
@@ -42,16 +41,12 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public Component GetComponent(string type) => owner.GetComponent(type);
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
 
         /// <summary>Whether the component itself is switched on (only behaviours can be switched off).</summary>
         internal virtual bool IsEnabledFlag => true;
@@ -94,16 +89,8 @@ namespace UnityEngine
             EngineState.AddTimer(time, this, methodName, null);
         }
 
-        public void CancelInvoke() => EngineState.CancelTimers(this, null);
-
-        public void CancelInvoke(string methodName) => EngineState.CancelTimers(this, methodName);
-
-        public bool IsInvoking() => EngineState.HasTimers(this, null);
-
-        public bool IsInvoking(string methodName) => EngineState.HasTimers(this, methodName);
-
         /// <summary>Runs the routine to its first yield now; it goes on in later frames.</summary>
-        public Coroutine StartCoroutine(IEnumerator routine) => CoroutineRunner.Start(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => CoroutineRunner.Start(this, routine);
 
         public Coroutine StartCoroutine(string methodName)
         {
@@ -123,32 +110,14 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return null;
             }
-            return CoroutineRunner.Start(this, routine, methodName);
+            return CoroutineRunner.Start(this, routine);
         }
 
-        public void StopCoroutine(string methodName) => CoroutineRunner.Stop(this, r => r.methodName == methodName);
-
-        public void StopCoroutine(IEnumerator routine) => CoroutineRunner.Stop(this, r => r.routine == routine);
-
-        public void StopCoroutine(Coroutine routine) => CoroutineRunner.Stop(this, r => routine != null && r == routine.runner);
-
         public void StopAllCoroutines() => CoroutineRunner.Stop(this, r => true);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction
     {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -210,12 +179,6 @@ namespace UnityEngine
         {
             get => rotation.eulerAngles;
             set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotationValue.eulerAngles;
-            set => localRotationValue = Quaternion.Euler(value);
         }
 
         /// <summary>Setting turns the transform to look along the value; a zero vector changes nothing.</summary>
@@ -332,8 +295,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 

@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
 
-        public static int FrameCount => EngineState.frameCount;
-
         /// <summary>Raised at the end of Reset so other stand-ins can clear their own static state.</summary>
         public static event Action OnReset;
 
@@ -432,9 +430,6 @@ namespace UnityEngine
             timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && (method == null || t.method == method));
         }
 
-        internal static bool HasTimers(MonoBehaviour owner, string method) =>
-            timers.Exists(t => ReferenceEquals(t.owner, owner) && (method == null || t.method == method));
-
         /// <summary>Runs the timers that are due and were not set during this frame, earliest first.</summary>
         internal static void RunTimers()
         {
@@ -468,8 +463,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static bool IsTimeReached(double moment) => time + TimeTolerance >= moment;
 
         /// <summary>The index of the next frame to begin: this one's successor while a frame runs.</summary>
         internal static int NextFrameIndex => inFrame ? frameCount + 1 : frameCount;
@@ -610,23 +603,18 @@ namespace UnityEngine
         private static readonly List<CoroutineRunner> running = new List<CoroutineRunner>();
 
         internal readonly MonoBehaviour owner;
-        internal readonly string methodName;
-        internal readonly IEnumerator routine;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private bool done;
         private int resumeFrame;
-        private double resumeTime;
         private CoroutineRunner waitingFor;
 
-        private CoroutineRunner(MonoBehaviour owner, IEnumerator routine, string methodName)
+        private CoroutineRunner(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
-            this.methodName = methodName;
             stack.Push(routine);
         }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -639,7 +627,7 @@ namespace UnityEngine
                                "' is inactive!");
                 return null;
             }
-            var runner = new CoroutineRunner(owner, routine, methodName);
+            var runner = new CoroutineRunner(owner, routine);
             running.Add(runner);
             runner.Advance();
             return new Coroutine(runner);
@@ -678,7 +666,7 @@ namespace UnityEngine
                     runner.done = true;
                     continue;
                 }
-                if (EngineState.frameCount >= runner.resumeFrame && EngineState.IsTimeReached(runner.resumeTime) &&
+                if (EngineState.frameCount >= runner.resumeFrame &&
                     (runner.waitingFor == null || runner.waitingFor.done))
                 {
                     runner.Advance();
@@ -725,13 +713,8 @@ namespace UnityEngine
                     continue;
                 }
                 resumeFrame = EngineState.NextFrameIndex;
-                resumeTime = 0.0;
                 waitingFor = null;
-                if (current is WaitForSeconds wait)
-                {
-                    resumeTime = EngineState.time + wait.seconds;
-                }
-                else if (current is Coroutine other)
+                if (current is Coroutine other)
                 {
                     waitingFor = other.runner;
                 }

@@ -13,10 +13,6 @@ namespace UnityEngine
         private readonly Transform ownTransform;
         private string tagValue = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -108,16 +104,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent asking for invalid type " + componentType);
                 return null;
             }
-            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
-                }
-            }
             var component = (Component)Activator.CreateInstance(componentType, true);
             Attach(component);
             EngineState.Activate(new List<Component> { component });
@@ -136,18 +122,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component component in components)
-            {
-                if (type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
         /// <summary>The first component whose class has this simple name.</summary>
         public Component GetComponent(string type)
         {
@@ -159,19 +133,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var result = new List<T>();
-            foreach (Component component in components)
-            {
-                if (component is T match)
-                {
-                    result.Add(match);
-                }
-            }
-            return result.ToArray();
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);

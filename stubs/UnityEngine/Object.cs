@@ -27,8 +27,6 @@ namespace UnityEngine
             set => objectName = value ?? "";
         }
 
-        public int GetInstanceID() => instanceId;
-
         /// <summary>A destroyed object compares equal to null, as in the engine.</summary>
         public static implicit operator bool(Object obj) => IsAlive(obj);
 
@@ -97,11 +95,6 @@ namespace UnityEngine
                 go.transform.root.gameObject.dontDestroyOnLoad = true;
             }
         }
-
-        public static Object Instantiate(Object original) => ObjectCloner.Clone(original, false, Vector3.zero, Quaternion.identity);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            ObjectCloner.Clone(original, true, position, rotation);
 
         public static T Instantiate<T>(T original) where T : Object =>
             (T)ObjectCloner.Clone(original, false, Vector3.zero, Quaternion.identity);

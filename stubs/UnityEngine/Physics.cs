@@ -17,43 +17,9 @@ namespace UnityEngine
             boundsExtents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get => boundsCenter;
-            set => boundsCenter = value;
-        }
-
-        public Vector3 size
-        {
-            get => boundsExtents * 2f;
-            set => boundsExtents = value * 0.5f;
-        }
-
-        public Vector3 extents
-        {
-            get => boundsExtents;
-            set => boundsExtents = value;
-        }
-
         public Vector3 min => boundsCenter - boundsExtents;
 
         public Vector3 max => boundsCenter + boundsExtents;
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y &&
-                   point.z >= lo.z && point.z <= hi.z;
-        }
-
-        /// <summary>Whether the boxes overlap or touch.</summary>
-        public bool Intersects(Bounds other)
-        {
-            Vector3 lo = min, hi = max, otherLo = other.min, otherHi = other.max;
-            return lo.x <= otherHi.x && hi.x >= otherLo.x && lo.y <= otherHi.y && hi.y >= otherLo.y &&
-                   lo.z <= otherHi.z && hi.z >= otherLo.z;
-        }
 
         public override string ToString() => "Center: " + boundsCenter + ", Extents: " + boundsExtents;
 
@@ -118,33 +84,14 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider hitCollider;
-        internal Vector3 hitPoint;
-        internal Vector3 hitNormal;
         internal float hitDistance;
 
         public Collider collider => hitCollider;
-
-        public Vector3 point => hitPoint;
-
-        public Vector3 normal => hitNormal;
-
-        public float distance => hitDistance;
-
-        public Transform transform => hitCollider != null ? hitCollider.transform : null;
     }
 
     public static class Physics
     {
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-
-        public static bool Raycast(Vector3 origin, Vector3 direction) =>
-            Raycast(origin, direction, out RaycastHit _, Mathf.Infinity);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) =>
-            Raycast(origin, direction, out RaycastHit _, maxDistance);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) =>
-            Raycast(origin, direction, out hitInfo, Mathf.Infinity);
 
         /// <summary>
         /// The nearest enabled collider on an active object along the ray, triggers included; a collider whose
@@ -166,14 +113,12 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (IntersectRay(box, origin, dir, out float distance, out Vector3 normal) && distance <= maxDistance &&
+                if (IntersectRay(box, origin, dir, out float distance) && distance <= maxDistance &&
                     (!found || distance < hitInfo.hitDistance))
                 {
                     found = true;
                     hitInfo.hitCollider = collider;
                     hitInfo.hitDistance = distance;
-                    hitInfo.hitPoint = origin + dir * distance;
-                    hitInfo.hitNormal = normal;
                 }
             }
             return found;
@@ -251,10 +196,9 @@ namespace UnityEngine
         }
 
         // Slab test of a ray against a box; the distance is where the ray enters it.
-        private static bool IntersectRay(Bounds box, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        private static bool IntersectRay(Bounds box, Vector3 origin, Vector3 dir, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             float enter = float.NegativeInfinity;
             float exit = float.PositiveInfinity;
             Vector3 lo = box.min;
@@ -278,8 +222,6 @@ namespace UnityEngine
                 if (near > enter)
                 {
                     enter = near;
-                    normal = Vector3.zero;
-                    normal[axis] = d > 0f ? -1f : 1f;
                 }
                 exit = Math.Min(exit, far);
             }

@@ -1,16 +1,12 @@
 // Stand-in for the Unity engine's rendering parts (cameras, lights, particles, renderers, materials,
 // textures, text meshes, canvases): a plain replacement written from what the game's scripts call, so the
 // game's logic can run without the engine. Nothing is drawn; these only hold their values.
-using System;
-
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode
     {
         Off,
-        On,
-        TwoSided,
-        ShadowsOnly
+        On
     }
 }
 
@@ -19,10 +15,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         private static Camera mainCache;
-
-        public float fieldOfView { get; set; } = 60f;
-
-        public bool orthographic { get; set; }
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -53,23 +45,6 @@ namespace UnityEngine
             Transform t = transform;
             return t.position + t.forward * position.z + t.right * ((position.x - 0.5f) * position.z) +
                    t.up * ((position.y - 0.5f) * position.z);
-        }
-
-        /// <summary>A plain perspective projection onto the screen; z is the distance in front of the camera.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Transform t = transform;
-            Vector3 offset = position - t.position;
-            float depth = Vector3.Dot(offset, t.forward);
-            if (Math.Abs(depth) < 1e-6f)
-            {
-                return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, depth);
-            }
-            float halfHeight = depth * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            float halfWidth = halfHeight * Screen.width / Math.Max(1, Screen.height);
-            float x = 0.5f + Vector3.Dot(offset, t.right) / (2f * halfWidth);
-            float y = 0.5f + Vector3.Dot(offset, t.up) / (2f * halfHeight);
-            return new Vector3(x * Screen.width, y * Screen.height, depth);
         }
 
         internal static void ResetState()
@@ -118,49 +93,23 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            shader = source.shader;
-            color = source.color;
-        }
-
         public Shader shader { get; set; }
-
-        public Color color { get; set; } = Color.white;
     }
 
     public class Renderer : Component
     {
         private Material sharedMaterialValue;
-        private Material[] materialsValue = new Material[0];
-
-        public bool enabled { get; set; } = true;
 
         public Material sharedMaterial
         {
             get => sharedMaterialValue;
-            set
-            {
-                sharedMaterialValue = value;
-                materialsValue = value == null ? new Material[0] : new[] { value };
-            }
+            set => sharedMaterialValue = value;
         }
 
         public Material material
         {
             get => sharedMaterial;
             set => sharedMaterial = value;
-        }
-
-        public Material[] materials
-        {
-            get => (Material[])materialsValue.Clone();
-            set
-            {
-                materialsValue = value == null ? new Material[0] : (Material[])value.Clone();
-                sharedMaterialValue = materialsValue.Length > 0 ? materialsValue[0] : null;
-            }
         }
 
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
@@ -180,20 +129,12 @@ namespace UnityEngine
     {
     }
 
-    public class Texture2D : Texture
-    {
-    }
-
     public class RenderTexture : Texture
     {
     }
 
     public static class Graphics
     {
-        public static void Blit(RenderTexture source, RenderTexture dest)
-        {
-        }
-
         public static void Blit(RenderTexture source, RenderTexture dest, Material mat)
         {
         }
@@ -201,9 +142,6 @@ namespace UnityEngine
 
     public class TextMesh : Component
     {
-        public string text { get; set; } = "";
-
-        public Color color { get; set; } = Color.white;
     }
 
     public class GUIText : Behaviour
@@ -214,8 +152,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public class Canvas : Behaviour

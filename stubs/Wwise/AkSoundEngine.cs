@@ -42,11 +42,6 @@ public static class AkSoundEngine
 		Rtpc[name] = value;
 	}
 
-	public static void SetRTPCValue(string name, float value, GameObject go)
-	{
-		Rtpc[name] = value;
-	}
-
 	public static void SetSwitch(string group, string state, GameObject go)
 	{
 		Switches[group] = state;

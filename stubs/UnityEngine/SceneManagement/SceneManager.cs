@@ -16,18 +16,13 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         private readonly string sceneName;
-        private readonly int sceneBuildIndex;
 
-        internal Scene(string name, int buildIndex)
+        internal Scene(string name)
         {
             sceneName = name;
-            sceneBuildIndex = buildIndex;
         }
 
         public string name => sceneName;
-
-        /// <summary>The order in which the scene's builder was registered.</summary>
-        public int buildIndex => sceneBuildIndex;
 
         public override string ToString() => sceneName;
     }
@@ -37,20 +32,15 @@ namespace UnityEngine.SceneManagement
         private static readonly List<KeyValuePair<string, Action>> builders = new List<KeyValuePair<string, Action>>();
         private static readonly List<KeyValuePair<string, LoadSceneMode>> pending =
             new List<KeyValuePair<string, LoadSceneMode>>();
-        private static Scene activeScene = new Scene("", -1);
 
         /// <summary>Raised after a loaded scene's objects have had Awake and OnEnable.</summary>
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
 
         /// <summary>Queues the scene; it is built at the start of the next frame.</summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
         }
-
-        public static Scene GetActiveScene() => activeScene;
 
         internal static void Register(string name, Action builder)
         {
@@ -76,7 +66,6 @@ namespace UnityEngine.SceneManagement
         {
             builders.Clear();
             pending.Clear();
-            activeScene = new Scene("", -1);
             sceneLoaded = null;
         }
 
@@ -98,11 +87,7 @@ namespace UnityEngine.SceneManagement
                     }
                 }
             }
-            var scene = new Scene(sceneName, index);
-            if (mode == LoadSceneMode.Single || activeScene.buildIndex < 0)
-            {
-                activeScene = scene;
-            }
+            var scene = new Scene(sceneName);
             EngineLoop.BeginBuild();
             try
             {

@@ -11,8 +11,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
 
-        public bool raycastTarget { get; set; } = true;
-
         public void SetVerticesDirty()
         {
         }
@@ -66,8 +64,6 @@ namespace UnityEngine.UI
             get => overrideSpriteValue != null ? overrideSpriteValue : sprite;
             set => overrideSpriteValue = value;
         }
-
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Selectable : Behaviour
@@ -112,14 +108,8 @@ namespace UnityEngine.UI
             }
         }
 
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int>
-        {
-        }
-
         private List<OptionData> optionList = new List<OptionData>();
         private int selected;
-        [NonSerialized] private DropdownEvent changed = new DropdownEvent();
 
         public List<OptionData> options
         {
@@ -127,30 +117,7 @@ namespace UnityEngine.UI
             set => optionList = value ?? new List<OptionData>();
         }
 
-        /// <summary>The selected option; a change shows it and raises onValueChanged.</summary>
-        public int value
-        {
-            get => selected;
-            set
-            {
-                int clamped = Mathf.Clamp(value, 0, Math.Max(0, optionList.Count - 1));
-                if (clamped == selected)
-                {
-                    return;
-                }
-                selected = clamped;
-                RefreshShownValue();
-                changed.Invoke(selected);
-            }
-        }
-
         public Text captionText { get; set; }
-
-        public DropdownEvent onValueChanged
-        {
-            get => changed;
-            set => changed = value;
-        }
 
         /// <summary>Writes the selected option's text into captionText.</summary>
         public void RefreshShownValue()
@@ -166,14 +133,11 @@ namespace UnityEngine.UI
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
     }
 
     public class VertexHelper
     {
         private readonly List<UIVertex> vertices = new List<UIVertex>();
-
-        public int currentVertCount => vertices.Count;
 
         public void GetUIVertexStream(List<UIVertex> stream)
         {
@@ -197,11 +161,7 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
-
         public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
-
-        public bool useGraphicAlpha { get; set; } = true;
 
         public override void ModifyMesh(VertexHelper vh)
         {
