@@ -258,6 +258,10 @@ public class JobTests : GameTest
 
 		Play("click ResultsReplayButton", "up", "up", "up");
 		Assert.False(Shown("ExtraCoinsButton"));
+		// The level's button in the level select wears the coin badge from then on.
+		Play("click ResultsLevelSelectButton");
+		Assert.True(GameObject.Find("Level1Button").transform.Find("Coin").gameObject.activeSelf);
+		Assert.False(GameObject.Find("Level2Button").transform.Find("Coin").gameObject.activeSelf);
 	}
 
 	[Fact]
