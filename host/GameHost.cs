@@ -23,9 +23,10 @@ public class GameHost
 		this.saveFolder = saveFolder;
 	}
 
-	public void Boot(int seed = 0)
+	public void Boot(int seed = 0, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
 	{
 		EngineLoop.Reset(seed);
+		Application.platform = platform;
 		Application.persistentDataPath = saveFolder;
 		levelTexts = LevelBuilder.ReadLevels();
 		Scenes.Register();
@@ -215,16 +216,40 @@ public class GameHost
 
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 		{
-			if (text.enabled && !string.IsNullOrEmpty(text.text) && text.transform.root.name == "UI" && text.name != "Caption")
+			if (text.enabled && !string.IsNullOrEmpty(text.text) && text.transform.root.name == "UI" && !(text.name == "Caption" && text.GetComponentInParent<Button>()))
 			{
 				view.AppendLine("  " + text.transform.parent.name + "/" + text.name + ": " + text.text);
 			}
 		}
 		IEnumerable<string> buttons = UnityEngine.Object.FindObjectsOfType<Button>()
-			.Where(button => button.enabled && button.interactable && button.transform.root.name == "UI")
-			.Select(button => button.name);
+			.Where(button => button.enabled && button.transform.root.name == "UI")
+			.Select(ButtonView);
 		view.Append("buttons: " + string.Join(", ", buttons));
 		return view.ToString();
+	}
+
+	/// <summary>
+	/// A button's name with what the game wrote on it: its caption, a level's stars and coin badge,
+	/// and whether it can't be pressed.
+	/// </summary>
+	static string ButtonView(Button button)
+	{
+		string view = button.name;
+		Transform caption = button.transform.Find("Caption");
+		if (caption && caption.GetComponent<Text>().text != button.name.Replace("Button", string.Empty))
+		{
+			view += " \"" + caption.GetComponent<Text>().text + "\"";
+		}
+		Image[] stars = button.GetComponentsInChildren<Image>().Where(image => image.name.StartsWith("Star_")).ToArray();
+		if (stars.Length > 0)
+		{
+			view += " " + stars.Count(star => star.color.Equals(Color.yellow)) + " stars";
+		}
+		if (button.transform.Find("Coin") && button.transform.Find("Coin").gameObject.activeSelf)
+		{
+			view += " coin badge";
+		}
+		return button.interactable ? view : view + " (can't be pressed)";
 	}
 
 	static void Place(char[][] grid, LevelBuilder.LevelText level, Vector3 position, char glyph)

@@ -123,15 +123,36 @@ public static partial class Scenes
 		fsm.AddGlobalTransition("AdFinishedOk", "StartPlayingGame");
 		fsm.AddGlobalTransition("AdFailedToComplete", "StartPlayingGame");
 		// The prize screen is reached from the menus and from play; after a win it stays the
-		// level-end prize screen, whose close leads on to the results.
+		// level-end prize screen, whose close leads on to the results (ClosePrize).
 		foreach (string from in new[] { "MainMenu", "StartPlayingGame", "LevelSelectScreen", "LevelEndMenu" })
 		{
 			fsm.AddTransition(from, "GoToGetPrize", "GetPrize");
 		}
 		fsm.AddTransition("WinPrizeThenLevelEnd", "FINISHED", "LevelEndMenu");
-		fsm.AddTransition("GetPrize", "FINISHED", "StartPlayingGame");
 
 		mainMenu.SetActive(true);
+	}
+
+	/// <summary>
+	/// Closing the prize screen: after a win it leads on to the results; otherwise it goes where
+	/// WinPrizeHelper.UnlockedCoinPrzie sends a coin prize, back to play when opened from play.
+	/// </summary>
+	static void ClosePrize()
+	{
+		UiMenuElements last = ActiveMenuManager.instance.GetLastMenuScreen();
+		if (fsm.ActiveStateName == "WinPrizeThenLevelEnd")
+		{
+			fsm.SendEvent("FINISHED");
+		}
+		else if (last == UiMenuElements.Gameplay || last == UiMenuElements.MenuPause || last == UiMenuElements.MenuCollectible)
+		{
+			fsm.SetState("StartPlayingGame");
+			CameraSmoothLookAt.instance.EnableDynamicCamera();
+		}
+		else
+		{
+			fsm.SetState("LevelSelectScreen");
+		}
 	}
 
 	static GameObject BuildMainMenu(ButtonControllerScript gameServices)
@@ -402,7 +423,7 @@ public static partial class Scenes
 		prize.threeStarText = Build.Label(content, "ThreeStarText");
 		prize.rarePug = Build.Obj("RareBadge", content);
 		prize.coinePrizeVFX = Build.Obj("CoinPrizeVFX", content);
-		Build.Btn(content, "PrizeCloseButton", Send("FINISHED"));
+		Build.Btn(content, "PrizeCloseButton", ClosePrize);
 
 		// The selfie mode: the selfie button swaps the prize content for the camera panels, and
 		// taking the picture hides its button until WinPrizeHelper puts the view back.

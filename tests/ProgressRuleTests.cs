@@ -50,6 +50,18 @@ public class ProgressRuleTests : GameTest
 	}
 
 	[Fact]
+	public void PrizeBox_ClosingGoesBackToPlayWhenOpenedFromPlay_ElseToTheLevelSelect()
+	{
+		SaveBeforeBoot(SaveId.GameData, "TotalPoints", 150);
+		Boot();
+		Play("click PlayButton", "click InGamePrizeButton", "click PrizeCloseButton", "up");
+		Assert.Equal("2,2", Pug);
+
+		Play("up", "up", "click PrizeCloseButton", "click ResultsLevelSelectButton", "click LevelSelectBackButton", "click PrizeButton", "click PrizeCloseButton");
+		Assert.Equal("LevelSelectScreen", FsmState);
+	}
+
+	[Fact]
 	public void PrizeBox_GivesCoinsOnceEveryCharacterIsUnlocked()
 	{
 		foreach (CharType type in new[] { CharType.Pug_002, CharType.Pug_003, CharType.Pug_005, CharType.Pug_012, CharType.Pug_013, CharType.Pug_014, CharType.Pug_015, CharType.Pug_019, CharType.Pug_025 })

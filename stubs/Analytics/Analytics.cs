@@ -1,6 +1,8 @@
-// Stand-in for Unity Analytics (UnityEngine.Analytics): sends nothing; each custom event is kept in
-// SentEvents for the host to inspect. Written from the game's calls.
+// Stand-in for Unity Analytics (UnityEngine.Analytics): sends nothing; each custom event is logged
+// and kept in SentEvents for the host to inspect. Written from the game's calls.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Analytics
 {
@@ -27,6 +29,7 @@ namespace UnityEngine.Analytics
 				return AnalyticsResult.InvalidData;
 			IDictionary<string, object> copy = eventData != null ? new Dictionary<string, object>(eventData) : null;
 			SentEvents.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, copy));
+			Console.Out.WriteLine("Analytics: " + customEventName + (copy != null ? " " + string.Join(", ", copy.Select(pair => pair.Key + "=" + pair.Value)) : string.Empty));
 			return AnalyticsResult.Ok;
 		}
 	}
