@@ -236,16 +236,18 @@ public class GameHost
 	{
 		string view = button.name;
 		Transform caption = button.transform.Find("Caption");
-		if (caption && caption.GetComponent<Text>().text != button.name.Replace("Button", string.Empty))
+		string captionText = caption ? caption.GetComponent<Text>().text : null;
+		if (caption && captionText != button.name.Replace("Button", string.Empty))
 		{
-			view += " \"" + caption.GetComponent<Text>().text + "\"";
+			view += " \"" + captionText + "\"";
 		}
-		Image[] stars = button.GetComponentsInChildren<Image>().Where(image => image.name.StartsWith("Star_")).ToArray();
-		if (stars.Length > 0)
+		LevelSelectCreator levelSelect = button.GetComponentInParent<LevelSelectCreator>();
+		if (levelSelect && levelSelect.levelSelectButtons.Contains(button))
 		{
-			view += " " + stars.Count(star => star.color.Equals(Color.yellow)) + " stars";
+			view += " " + button.GetComponentsInChildren<Image>().Count(image => image.name.StartsWith("Star_") && image.color.Equals(levelSelect.starOn)) + " stars";
 		}
-		if (button.transform.Find("Coin") && button.transform.Find("Coin").gameObject.activeSelf)
+		Transform coin = button.transform.Find("Coin");
+		if (coin && coin.gameObject.activeSelf)
 		{
 			view += " coin badge";
 		}
