@@ -121,7 +121,9 @@ public static partial class Scenes
 		fade.fadeImage = Build.Add<Image>("FadeImage", control.transform.Find("FadeCanvas"));
 		control.AddComponent<AchievementsManager>();
 		control.AddComponent<TimeRewardManager>();
-		control.AddComponent<AdManager>().androidGameId = "1000001";
+		AdManager ads = control.AddComponent<AdManager>();
+		ads.androidGameId = "1000001";
+		ads.iosGameId = "1000002";
 		control.AddComponent<IAPManager>();
 		FPSTracker fps = control.AddComponent<FPSTracker>();
 		fps.theGuiTextObj = Build.Obj("FPSText", control.transform);

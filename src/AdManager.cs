@@ -230,8 +230,7 @@ public class AdManager : MonoBehaviour
 
 		adsProvider = "UnityAds";
 
-		// The Android id is used on every platform; iosGameId is never read.
-		gameId = androidGameId;
+		gameId = Application.platform == RuntimePlatform.IPhonePlayer ? iosGameId : androidGameId;
 		adShownReason = AdRequestReason.None;
 
         // Every Show call reuses these options, so all results come back through
@@ -301,11 +300,10 @@ public class AdManager : MonoBehaviour
         if (usingUnityAds) // if using Unity Ads
         {
             if (!Advertisement.isInitialized) Debug.Log("CanShowAd:Using unity ads but isInitialized == false ");
-            if (!Advertisement.IsReady()) Debug.Log("CanShowAd:Using unity ads but IsReady == false ");
+            if (!Advertisement.IsReady("rewardedVideo")) Debug.Log("CanShowAd:Using unity ads but IsReady == false ");
 
-            // Checks the default placement, while ShowRewardedAd checks "rewardedVideo", so this
-            // can return true when that placement is not ready.
-            return Advertisement.isInitialized && Advertisement.IsReady(); // again we check if the service was intialized (enough time elapsed as we waited for the user in the Main Menu).
+            // Checks the "rewardedVideo" placement that ShowRewardedAd shows.
+            return Advertisement.isInitialized && Advertisement.IsReady("rewardedVideo"); // again we check if the service was intialized (enough time elapsed as we waited for the user in the Main Menu).
         }
         else // if not using Unity Ads, we return false
         {
@@ -350,10 +348,10 @@ public class AdManager : MonoBehaviour
 			}
             else
             {
-                    // Reports AdFail (not success) to failure listeners with reason None, since
-                    // SetAdShown was never called, then retries initialization for the next
-                    // request.
+                    // Reports AdFail (not success) to failure listeners with the requested reason,
+                    // then retries initialization for the next request.
                     Debug.Log("Unity Ads was not initialized but an as was requested. Pretending it went ok.");
+                    adShownReason = theReason;
                     HandleShowResult(AdRequestResult.AdFail);
                     IniUnityAdSystem();
             }

@@ -155,12 +155,14 @@ public class AiRotateUnit : BaseUnit {
 		{
 			if(!IsRotationComplete())
 			{
-				rotationEnded = true;
+				rotationStarted = true;
 
 				transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, turningRate * Time.deltaTime);
 			}
 			else
 			{ 
+				rotationEnded = true;
+
 				// Re-tested once with the new facing.
 				if(!testedForPlayerToCapture)
 				{

@@ -152,10 +152,10 @@ public class CharManager : MonoBehaviour {
 	public bool HasAnyCharBeenUnlocked(){
 		for (int i = 0; i< characters.Count; i++){
 			if(characters[i].IsUnlocked()){
-				return false;
+				return true;
 			}
 		}
-		return true;
+		return false;
 	}
 	//////////////////// UNLOCK CHARS
 	public void UnlockSpecificChar(CharType theChar){

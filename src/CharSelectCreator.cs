@@ -323,10 +323,38 @@ public class CharSelectCreator : MonoBehaviour
         Quaternion rot = pugs[pugCharIndex].charGameObject.transform.rotation;
 
         // The object is destroyed straight away rather than returned to the pool; the replacement
-        // spawned in its place keeps the same position and rotation.
+        // spawned in its place keeps the same position and rotation, and gets the lineup set-up
+        // that OnEnable gives every model.
         DestroyImmediate(pugs[pugCharIndex].charGameObject);
 
-        pugs[pugCharIndex].charGameObject = Lean.LeanPool.Spawn(CharManager.instance.characters[pugCharIndex].charPrefab, pos, rot);
+        GameObject newCharObject = Lean.LeanPool.Spawn(CharManager.instance.characters[pugCharIndex].charPrefab, pos, rot);
+        pugs[pugCharIndex].charGameObject = newCharObject;
+
+        if (newCharObject.GetComponent<CameraObjectOfInterest>())
+        {
+            newCharObject.GetComponent<CameraObjectOfInterest>().enabled = false;
+        }
+
+        if (newCharObject.GetComponent<BounceObject>())
+        {
+            newCharObject.GetComponent<BounceObject>().enabled = false;
+        }
+
+        if (newCharObject.GetComponentInChildren<Projector>())
+        {
+            newCharObject.GetComponentInChildren<Projector>().enabled = false;
+        }
+
+        if (newCharObject.GetComponentInChildren<ParticleSystem>())
+        {
+            newCharObject.GetComponentInChildren<ParticleSystem>().enableEmission = false;
+        }
+
+        foreach (MeshRenderer meshRenderer in newCharObject.GetComponentsInChildren<MeshRenderer>())
+        {
+            meshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            meshRenderer.receiveShadows = false;
+        }
     }
 
     void OnEnable()
@@ -482,8 +510,7 @@ public class CharSelectCreator : MonoBehaviour
             CharManager.instance.PlayInGameMusicForActiveChar();
         }
 
-        // LevelManager.instance is not null-checked here, unlike in OnEnable.
-        if (LevelManager.instance.HasPlayerReachedGoalTile() && !hackyDidWePickAChar)
+        if (LevelManager.instance && LevelManager.instance.HasPlayerReachedGoalTile() && !hackyDidWePickAChar)
         {
             AkSoundEngine.PostEvent(3884663467u, gameObject);
         }

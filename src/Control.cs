@@ -83,13 +83,14 @@ public class Control : MonoBehaviour
         Application.targetFrameRate = 30;
 
 		// The first instance kept becomes the singleton; later copies destroy their whole
-		// GameObject, though this Awake still continues and subscribes to sceneLoaded.
+		// GameObject and do not subscribe to sceneLoaded.
 		if (instance == null) {
 			instance = this;
 		}
 		else if (instance != this)
 		{
 			Destroy (gameObject);
+			return;
 		}
 
         SceneManager.sceneLoaded += OnSceneLoaded;
@@ -480,7 +481,7 @@ public class Control : MonoBehaviour
 		// Check if all Ai have completed their turn.
 		haveAllAiCompletedTurn = true;
 		// Every AI must be turn-complete before control returns to the player; with no AI this
-		// stays true.
+		// stays true, so the hand-back waits for the player's turn to end.
 		for(int i = 0; i < UnitManager.instance.TotalAiUnits(); i++)
 		{
 			if(UnitManager.instance.GetAiUnitLogic(i).isTurnComplete == false)
@@ -491,7 +492,7 @@ public class Control : MonoBehaviour
 
         UpdateStats ();
 
-		if (haveAllAiCompletedTurn)
+		if (haveAllAiCompletedTurn && !isHumanTurn)
 		{
             UnitManager.instance.ResetAllAiUnitsAfterTurn();            
 		

@@ -49,6 +49,11 @@ public class Digging : MonoBehaviour
 		
 	}
 
+	void OnDestroy ()
+	{
+		Lean.LeanTouch.OnFingerTap -= OnFingerTap;
+	}
+
 	public void OnFingerTap (Lean.LeanFinger finger)
 	{
 	
@@ -77,7 +82,8 @@ public class Digging : MonoBehaviour
 
 				sandTile = hit.collider.gameObject.GetComponent<SandpitTile> ();
 				if (sandTile) {
-					if (!sandTile.HasBeenDug ()) {
+					// A dig already under way is not started again.
+					if (!sandTile.HasBeenDug () && !UnitManager.instance.GetPlayerUnitLogic ().isUsingSandpit) {
 						// Cleared in DigComplete before any early return, so an abandoned dig
 						// still releases the player.
 						UnitManager.instance.GetPlayerUnitLogic ().isUsingSandpit = true;

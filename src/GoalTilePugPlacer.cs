@@ -26,9 +26,9 @@ public class GoalTilePugPlacer : MonoBehaviour
 
 	public static void ShuffleArray (List<int> list)
 	{
-		// Random.Range with ints excludes its upper bound, so swapIndex is always below i.
+		// Random.Range with ints excludes its upper bound, so swapIndex runs from 0 to i.
 		for (int i = list.Count - 1; i > 0; i--) {
-			int swapIndex = Random.Range (0, i);
+			int swapIndex = Random.Range (0, i + 1);
 			int temp = list [i];
 			list [i] = list [swapIndex];
 			list [swapIndex] = temp;

@@ -63,9 +63,10 @@ public class HelpHintSystem : MonoBehaviour {
 			if (questionMark.activeSelf) {
 				questionMark.SetActive (false);
 			}
-			// If "UI" is missing, Find returns null and this line throws before the null check
-			// below; the check only covers a missing child.
-			hintPanel = GameObject.Find ("UI").transform.FindChild ("HelpHintanel").gameObject;
+			// If "UI" is missing, Find returns null and this line throws; a missing child is left to
+			// the null check below.
+			Transform hintPanelTransform = GameObject.Find ("UI").transform.FindChild ("HelpHintanel");
+			hintPanel = hintPanelTransform ? hintPanelTransform.gameObject : null;
 
 			if (hintPanel == null) {
 				Debug.Log ("HelpHintSystem: No hintPanel!");

@@ -30,6 +30,13 @@ public class InputManager : MonoBehaviour
         LeanTouch.OnFingerTap += OnFingerTap;
     }
 
+    void OnDestroy ()
+    {
+        LeanTouch.OnFingerUp -= OnFingerUp;
+        LeanTouch.OnFingerDrag -= OnFingerDrag;
+        LeanTouch.OnFingerTap -= OnFingerTap;
+    }
+
     public void OnFingerTap(LeanFinger finger)
     {
 

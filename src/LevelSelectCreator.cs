@@ -194,7 +194,7 @@ public class LevelSelectCreator : MonoBehaviour
         }
         else
         {
-            levelsLeftGroup.SetActive(false);
+            levelsLeftGroup.SetActive(true);
 
             // The singular term is used only for exactly one level left; the count is put in front
             // of the translated text.
@@ -308,7 +308,7 @@ public class LevelSelectCreator : MonoBehaviour
 
         if (Control.instance.gameState == GameState.Playing)
         {
-            TelemetryManager.instance.PostLevelEndEvent(theLevelData.GetLevelName(), TelemetryLevelEndReason.NewLevelSelected, Control.instance.timeSpentPlayingCurrentLevel, LevelManager.instance.movesTakenOnCurrentLevelPlay, string.Empty);
+            TelemetryManager.instance.PostLevelEndEvent(LevelManager.instance.GetActiveLevelName(), TelemetryLevelEndReason.NewLevelSelected, Control.instance.timeSpentPlayingCurrentLevel, LevelManager.instance.movesTakenOnCurrentLevelPlay, string.Empty);
         }
 
         Control.instance.StartPlayingNewlySelectedLevel(theLevelData);

@@ -29,7 +29,7 @@ public class PlayerUnit : BaseUnit {
 	{
 		animator.Play("Empty");
 		animator.transform.localPosition = Vector3.zero;
-		animator.transform.localRotation = transform.rotation;
+		animator.transform.localRotation = Quaternion.identity;
 	}
 
 	override public void ResetAfterTurn()

@@ -4,7 +4,7 @@ public class ToggleCameraFilter : MonoBehaviour {
 
 	public Colorful.Vintage.InstragramFilter filter;
 
-	void Start () {
+	void OnEnable () {
 		CameraSmoothLookAt.instance.SetNewScreenFilter (filter);
 	}
 

@@ -34,8 +34,7 @@ public class UiElementTracker : MonoBehaviour {
 		if (ActiveMenuManager.instance) 
 			ActiveMenuManager.instance.UiMenuElementDisabled(element);
 
-		// This runs even when ActiveMenuManager.instance is missing, unlike the call just above.
-		if (this.StoreLastScreen)
+		if (this.StoreLastScreen && ActiveMenuManager.instance)
 			ActiveMenuManager.instance.StoreLastScreen(element, gameObject);
 	}
 }

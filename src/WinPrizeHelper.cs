@@ -200,9 +200,9 @@ public class WinPrizeHelper : MonoBehaviour {
     }
 
     /// <summary>
-    /// Order matters: if everything is unlocked a coin is always given; otherwise pending
-    /// collectible and three-star unlocks come first and cost no coins; only a bought prize deducts
-    /// the cost.
+    /// Order matters: if everything is unlocked, or every prize character is and no collectible or
+    /// three-star unlock is pending, a coin is given; otherwise pending collectible and three-star
+    /// unlocks come first and cost no coins; only a bought prize deducts the cost.
     /// </summary>
     void DoAwardPrizePostBoxAnim()
     {
@@ -213,7 +213,8 @@ public class WinPrizeHelper : MonoBehaviour {
 
         unlockVfxConfeti.Play();
 
-        if (CharManager.instance.AreAllCharsUnlocked(CharUnlockCondition.Prize) || CharManager.instance.AreAllCharsUnlocked())
+        if ((CharManager.instance.AreAllCharsUnlocked(CharUnlockCondition.Prize) && !CharManager.instance.CanAnyCharsBeUnlockedFromCollectibles() && !CharManager.instance.CanAnyCharsBeUnlockedFromThreeStarLevels())
+            || CharManager.instance.AreAllCharsUnlocked())
         {
             AwardCoinPrize();
             PickupManager.instance.RemovePoints(PrizeManager.instance.GetPrizeCost());
@@ -478,7 +479,10 @@ public class WinPrizeHelper : MonoBehaviour {
 
         coinePrizeVFX.SetActive(false);
         if (unlockedPrizeVisual != null)
+        {
             LeanPool.Despawn(unlockedPrizeVisual, 0f);
+            unlockedPrizeVisual = null;
+        }
 
 
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using I2.Loc;
+using Lean;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -208,7 +209,10 @@ public class JobTests : GameTest
 		Play("right", "up", "tap 1");
 		Assert.False(Shown("CollectiblePanel"));
 
+		// A second double tap while the dig is under way starts no second dig.
+		LeanTouch.RaiseFingerTap(new LeanFinger { TapCount = 2 });
 		Play("tap 2");
+		Assert.Single(AkSoundEngine.Posted, id => id == "445985471");
 		Assert.True(Shown("CollectiblePanel"));
 		Assert.True(GameObject.Find("Sandpit_2_1").GetComponent<SandpitTile>().HasBeenDug());
 		Assert.Equal(25, ES2.Load<int>(DataStore.GetBaseIdentifier(SaveId.GameData) + "digCount"));

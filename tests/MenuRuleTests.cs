@@ -57,6 +57,9 @@ public class MenuRuleTests : GameTest
 		UnityPurchasing.ApproveNextPurchaseForTest();
 		Play("click CharSelectButton", "click NextCharButton", "click NextCharButton", "click BuyCharButton");
 		Assert.True(CharManager.instance.IsCharUnlocked(CharType.Pug_002));
+		// The unlocked model that replaces the hidden one is set up like the rest of the lineup.
+		Assert.False(CharManager.instance.characters[2].charGameObject.GetComponent<BounceObject>().enabled);
+		Assert.False(CharManager.instance.characters[2].charGameObject.GetComponent<CameraObjectOfInterest>().enabled);
 		Assert.True(Shown("SelectCharButton"));
 		Assert.Contains(Analytics.SentEvents, e => e.Key == "Transaction");
 

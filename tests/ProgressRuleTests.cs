@@ -83,6 +83,8 @@ public class ProgressRuleTests : GameTest
 	public void Collectibles_EnoughOfThemUnlockTheirCharacterFromTheBoxForFree_AndPlayGoesOn()
 	{
 		SaveBeforeBoot(SaveId.Collectible, ScriptLocalization.Get("Collectible_c002"), 1);
+		// With every prize character already unlocked, the pending unlock still comes first.
+		SaveBeforeBoot(SaveId.CharachterUnlocks, "Pug_002", true);
 		Boot(1);
 		StartLevel(3);
 		Play("right", "up", "tap 2");

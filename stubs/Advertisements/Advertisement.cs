@@ -48,11 +48,6 @@ namespace UnityEngine.Advertisements
 			initialized = true;
 		}
 
-		public static bool IsReady()
-		{
-			return initialized;
-		}
-
 		public static bool IsReady(string placementId)
 		{
 			return initialized;
